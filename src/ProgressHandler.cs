@@ -69,6 +69,8 @@ public class ProgressHandler : MonoBehaviour
     {
         progress = 1;
         currentLevel = 1;
+        setProgress(1);
+        setCurrentLevel(1);
     }
 
     public int getProgress()
