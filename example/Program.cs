@@ -71,11 +71,9 @@ public static class Scenes
 {
 	public static readonly string[] order = { "Boot", "Menu", "LoadingFromMenu", "LoadingRace", "Race" };
 
-	// A new game at level 1 with the garage's car: the menu's level choice and the garage are not in src/.
+	// A first launch with the garage's car (the garage is not in src/): nothing else is saved yet.
 	public static void newGame()
 	{
-		PlayerPrefs.SetInt("currentLevel", 1);
-		PlayerPrefs.SetInt("progress", 1);
 		PlayerPrefs.SetString("PlayerCar", "Hatchback");
 	}
 

@@ -27,7 +27,7 @@ public class LevelsHandler : MonoBehaviour
     /// </summary>
     public void Awake()
     {
-        currentLevel = PlayerPrefs.GetInt("currentLevel");
+        currentLevel = PlayerPrefs.GetInt("currentLevel", 1);
         setRace();
     }
 

@@ -30,7 +30,7 @@ public class MenuLoader : MonoBehaviour
 		if (counter <= 0)
 		{
 			counter = countMax;
-			speed = speeds[Random.Range(0, speeds.Length - 1)];
+			speed = speeds[Random.Range(0, speeds.Length)];
 		}
 
 		spinTheThing();

@@ -75,18 +75,18 @@ public class ProgressHandler : MonoBehaviour
 
     public int getProgress()
     {
-        return PlayerPrefs.GetInt("progress");
+        return PlayerPrefs.GetInt("progress", 1);
     }
 
     public int getCurrentLevel()
     {
-        return PlayerPrefs.GetInt("currentLevel");
+        return PlayerPrefs.GetInt("currentLevel", 1);
     }
 
    
     private void incrementCurrentLevel()
     {
-        int currentLvl = PlayerPrefs.GetInt("currentLevel");
+        int currentLvl = PlayerPrefs.GetInt("currentLevel", 1);
         currentLvl++;
         PlayerPrefs.SetInt("currentLevel", currentLvl);
     }
@@ -98,7 +98,7 @@ public class ProgressHandler : MonoBehaviour
 
     private void incrementProgress()
     {
-        int currentProgress = PlayerPrefs.GetInt("progress");
+        int currentProgress = PlayerPrefs.GetInt("progress", 1);
         currentProgress++;
         setProgress(currentProgress);
     }

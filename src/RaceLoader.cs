@@ -28,7 +28,7 @@ public class RaceLoader : MonoBehaviour {
 		// Speed changes once every countMax frames, five here.
 		if (counter <= 0){
 			counter = countMax;
-			speed = speeds[Random.Range(0,speeds.Length - 1)];
+			speed = speeds[Random.Range(0,speeds.Length)];
 		}
 
 		spinTheThing ();

@@ -295,7 +295,7 @@ namespace UnityEngine
 	{
 		private static Dictionary<string, object> prefs = new Dictionary<string, object>();
 
-		public static int GetInt(string key) => prefs.GetValueOrDefault(key) is int value ? value : 0;
+		public static int GetInt(string key, int defaultValue = 0) => prefs.GetValueOrDefault(key) is int value ? value : defaultValue;
 		public static string GetString(string key) => prefs.GetValueOrDefault(key) as string ?? "";
 		public static void SetInt(string key, int value) => prefs[key] = value;
 		public static void SetString(string key, string value) => prefs[key] = value;

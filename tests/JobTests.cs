@@ -118,11 +118,17 @@ public class JobTests
 		Assert.Equal((savedProgress, savedLevel), (PlayerPrefs.GetInt("progress"), PlayerPrefs.GetInt("currentLevel")));
 	}
 
-	[Fact]
-	public void resetProgressRestartsTheSavedGameAtLevelOne()
+	// A reset, or a first launch with no level or progress saved, starts the game at level 1.
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void resetProgressOrAFirstLaunchStartsTheGameAtLevelOne(bool reset)
 	{
-		raceWithProgress(4, 4, 1);
-		ProgressHandler.instance.resetProgress();
+		if (reset)
+		{
+			raceWithProgress(4, 4, 1);
+			ProgressHandler.instance.resetProgress();
+		}
 		LevelsHandler levels = load<LevelsHandler>("Race");
 		Engine.Frame();
 		Assert.Equal(1, ProgressHandler.instance.currentLevel);
