@@ -93,29 +93,29 @@ public class LevelsHandler : MonoBehaviour
         {
             if(i == levelArrayIndex)
             {
-                // Each setLevelRaceSettings call builds a new struct copy from the Level's fields;
+                // Each getLevelRaceSettings call builds a new struct copy from the Level's fields;
                 // writing to that copy would not change the Level.
-                levels[levelArrayIndex].setLevelRaceSettings().trackObject.gameObject.SetActive(true);
-                levels[levelArrayIndex].setLevelRaceSettings().trackSpawnPointContainer.gameObject.SetActive(true);
-                levels[levelArrayIndex].setLevelRaceSettings().trackPath.gameObject.SetActive(true);
+                levels[levelArrayIndex].getLevelRaceSettings().trackObject.gameObject.SetActive(true);
+                levels[levelArrayIndex].getLevelRaceSettings().trackSpawnPointContainer.gameObject.SetActive(true);
+                levels[levelArrayIndex].getLevelRaceSettings().trackPath.gameObject.SetActive(true);
             }
             else
             {
-                levels[i].setLevelRaceSettings().trackObject.gameObject.SetActive(false);
-                levels[i].setLevelRaceSettings().trackSpawnPointContainer.gameObject.SetActive(false);
-                levels[i].setLevelRaceSettings().trackPath.gameObject.SetActive(false);
-                levels[i].setLevelRaceSettings().trackPath.transform.parent.gameObject.SetActive(false);
+                levels[i].getLevelRaceSettings().trackObject.gameObject.SetActive(false);
+                levels[i].getLevelRaceSettings().trackSpawnPointContainer.gameObject.SetActive(false);
+                levels[i].getLevelRaceSettings().trackPath.gameObject.SetActive(false);
+                levels[i].getLevelRaceSettings().trackPath.transform.parent.gameObject.SetActive(false);
             }   
         }
 
         // track the track path required to calculate racers' positions
-        raceManager.pathContainer = levels[levelArrayIndex].setLevelRaceSettings().trackPath;
+        raceManager.pathContainer = levels[levelArrayIndex].getLevelRaceSettings().trackPath;
 
-        raceManager.spawnpointContainer = levels[levelArrayIndex].setLevelRaceSettings().trackSpawnPointContainer;
+        raceManager.spawnpointContainer = levels[levelArrayIndex].getLevelRaceSettings().trackSpawnPointContainer;
 
-        raceManager._raceType = levels[levelArrayIndex].setLevelRaceSettings().raceType;
-        raceManager.totalLaps = levels[levelArrayIndex].setLevelRaceSettings().totalLaps;
-        raceManager.totalRacers = levels[levelArrayIndex].setLevelRaceSettings().totalRacers;
+        raceManager._raceType = levels[levelArrayIndex].getLevelRaceSettings().raceType;
+        raceManager.totalLaps = levels[levelArrayIndex].getLevelRaceSettings().totalLaps;
+        raceManager.totalRacers = levels[levelArrayIndex].getLevelRaceSettings().totalRacers;
 
 
         Debug.Log("Loaded Race data for level " + currentLevel + ", race type: " + raceManager._raceType);
@@ -131,10 +131,10 @@ public class LevelsHandler : MonoBehaviour
             foreach (Car_Controller opponentController in aiControllers)
             {
                 // All opponents get the same values; there is no per-car variation.
-                opponentController.engineTorque = levels[levelArrayIndex].setLevelOpponentsSettings().opponentCarTorque;
-                opponentController.topSpeed = levels[levelArrayIndex].setLevelOpponentsSettings().opponentCarTopSpeed;
-                opponentController.boost = levels[levelArrayIndex].setLevelOpponentsSettings().opponentCarBoost;
-                opponentController.brakePower = levels[levelArrayIndex].setLevelOpponentsSettings().opponentBrakePower;
+                opponentController.engineTorque = levels[levelArrayIndex].getLevelOpponentsSettings().opponentCarTorque;
+                opponentController.topSpeed = levels[levelArrayIndex].getLevelOpponentsSettings().opponentCarTopSpeed;
+                opponentController.boost = levels[levelArrayIndex].getLevelOpponentsSettings().opponentCarBoost;
+                opponentController.brakePower = levels[levelArrayIndex].getLevelOpponentsSettings().opponentBrakePower;
             }
         }
 
@@ -146,10 +146,10 @@ public class LevelsHandler : MonoBehaviour
 
         int levelArrayIndex = currentLevel - 1;
 
-        playerController.engineTorque = levels[levelArrayIndex].setLevelPlayerSettings().playerCarTorque;
-        playerController.topSpeed = levels[levelArrayIndex].setLevelPlayerSettings().playerCarTopSpeed;
-        playerController.boost = levels[levelArrayIndex].setLevelPlayerSettings().playerCarBoost;
-        playerController.brakePower = levels[levelArrayIndex].setLevelPlayerSettings().playerBrakePower;
+        playerController.engineTorque = levels[levelArrayIndex].getLevelPlayerSettings().playerCarTorque;
+        playerController.topSpeed = levels[levelArrayIndex].getLevelPlayerSettings().playerCarTopSpeed;
+        playerController.boost = levels[levelArrayIndex].getLevelPlayerSettings().playerCarBoost;
+        playerController.brakePower = levels[levelArrayIndex].getLevelPlayerSettings().playerBrakePower;
     }
 
     /// <summary>
@@ -170,7 +170,7 @@ public class LevelsHandler : MonoBehaviour
 }
 
 /// <summary>
-/// Holds the inspector settings for one level. The set* methods only read these fields into structs
+/// Holds the inspector settings for one level. The get* methods only read these fields into structs
 /// and change nothing.
 /// </summary>
 [System.Serializable]
@@ -204,7 +204,7 @@ public class Level
     public float opponentBrakePower;
 
 
-    public LevelRaceSettings setLevelRaceSettings()
+    public LevelRaceSettings getLevelRaceSettings()
     {
         LevelRaceSettings localLevelRaceSettings;
 
@@ -219,7 +219,7 @@ public class Level
         return localLevelRaceSettings;
     }
 
-    public LevelOpponentsSettings setLevelOpponentsSettings()
+    public LevelOpponentsSettings getLevelOpponentsSettings()
     {
         LevelOpponentsSettings localLevelOpponentsSettings;
 
@@ -231,7 +231,7 @@ public class Level
         return localLevelOpponentsSettings;
     }
 
-    public LevelPlayerSettings setLevelPlayerSettings()
+    public LevelPlayerSettings getLevelPlayerSettings()
     {
         LevelPlayerSettings localLevelPlayerSettings;
 
