@@ -28,10 +28,7 @@ public class GameGUI : MonoBehaviour {
 
         // ProgressHandler keeps the level read at Awake even after a win, so this shows the level
         // being raced.
-        string currentText = levelNumberLabel.text;
-        string levelNumberText = ProgressHandler.instance.currentLevel.ToString();
-        string newText = string.Format("{0} {1}", currentText, levelNumberText);
-        levelNumberLabel.text = newText;
+        levelNumberLabel.text = string.Format("{0} {1}", levelNumberLabel.text, ProgressHandler.instance.currentLevel);
     }
 
 	// This pauses the game on mobile games, for example when the player presses the Home button

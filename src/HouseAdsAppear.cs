@@ -28,8 +28,7 @@ public class HouseAdsAppear : MonoBehaviour
 			Vector3 from = houseAdsThing.position;
 			Vector3 to = houseAdsLocater.position;
 
-			resultPos = from;
-			resultPos = Vector3.SmoothDamp(resultPos, to, ref resultPosVel, 1f);
+			resultPos = Vector3.SmoothDamp(from, to, ref resultPosVel, 1f);
 
 			houseAdsThing.position = resultPos;
 

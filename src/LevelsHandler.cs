@@ -76,9 +76,7 @@ public class LevelsHandler : MonoBehaviour
     // This method is used to get access to the player's booster script
     private Car_Controller getPlayerController()
     {
-        GameObject playerController = GameObject.FindGameObjectWithTag("Player");
-        Car_Controller _playerController = playerController.GetComponent<Car_Controller>();
-        return _playerController;
+        return GameObject.FindGameObjectWithTag("Player").GetComponent<Car_Controller>();
     }
 
     // This method is used to set up the race the player will participate in
